@@ -25,9 +25,9 @@ public class gear : MonoBehaviour
         }
         if(parent.GetComponent<object_1>().running){
             if(reverse){
-                // Adds 1 degree from Vector3.forward plus ±rotation, so a gear turns 1.3 degrees a
-                // frame forward or 0.7 degrees in reverse, not in exact opposite directions.
-                transform.eulerAngles += Vector3.forward + new Vector3(0,0,-rotation);
+                // Takes away 1 degree from Vector3.forward and rotation, so a reverse gear turns 1.3
+                // degrees a frame, as far as the others, in the opposite direction.
+                transform.eulerAngles += -Vector3.forward + new Vector3(0,0,-rotation);
             }else{
                 transform.eulerAngles += Vector3.forward + new Vector3(0,0,rotation);
             }            
