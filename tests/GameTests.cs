@@ -25,6 +25,8 @@ public class GameTests
     // Click the cover, then take its copy off the device.
     static readonly string[] LiftCover = new[] { "move 0 -0.8", "down", "up" }.Concat(Drag("0 1", "0 4")).ToArray();
     static readonly string[] PullBattery = Drag("6 0", "0 -1");
+    // The battery tool, lying on the slot, lifted off it and put back on.
+    static readonly string[] PullAgain = { "move 0 -1", "down", "move 3 -1", "move 0 -1", "up" };
     static readonly string[] NewBattery = Drag("4 -3", "0 0");
     static readonly string[] CloseCover = Drag("0 3.5", "0 0");
     // The battery tool on a screw, then three more releases while its tip is still the slot's last trigger.
@@ -103,8 +105,7 @@ public class GameTests
         Assert.NotNull(GameObject.Find("old_battery(Clone)"));
         Assert.NotNull(GameObject.Find("note(Clone)"));
         Assert.Equal(1, Count("Find Note"));
-        // A new battery in, then the tool's tip off the slot and back on.
-        Play(NewBattery, new[] { "move 0 -1", "down", "move 3 -1", "move 0 -1", "up" });
+        Play(NewBattery, PullAgain);
         Assert.NotNull(GameObject.Find("new_battery(Clone)"));
         Assert.Equal(1, Count("Find Note"));
         Assert.Single(Engine.objects, o => o.name == "note(Clone)");
@@ -128,7 +129,7 @@ public class GameTests
         var turned = GameObject.Find("gear_1").transform.eulerAngles.z;
         Assert.True(turned > 0);
         Assert.Equal(-turned, GameObject.Find("gear_2").transform.eulerAngles.z, 3);
-        Play(new[] { "move 0 -1", "down", "move 3 -1", "move 0 -1", "up" }, Drag("-3 -2", "0 0"));
+        Play(PullAgain, Drag("-3 -2", "0 0"));
         Assert.Equal("broken1", SpriteOf("battery_slot"));
         Assert.False(Device.running);
         turned = GameObject.Find("gear_1").transform.eulerAngles.z;
