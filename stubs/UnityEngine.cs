@@ -39,17 +39,12 @@ namespace UnityEngine
         public static Quaternion identity;
     }
 
+    /// <summary>Only the alpha is kept: the text screen shows no colours.</summary>
     public struct Color
     {
-        public float r, g, b, a;
+        public float a;
 
-        public Color(float r, float g, float b, float a)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            this.a = a;
-        }
+        public Color(float r, float g, float b, float a) => this.a = a;
     }
 
     public class Sprite
