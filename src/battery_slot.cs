@@ -81,11 +81,11 @@ public class battery_slot : MonoBehaviour
             // remove battery 
             if(Input.GetMouseButtonUp(0)){    
                 if(collidingObj.name=="tool_active_point_collider") 
-                if( t_state == 3 || t_state == 4){     
+                if(c2d.IsTouching(trigger) && (t_state == 3 || t_state == 4)){     
                     var tool_drag = collidingObj.GetComponent<tool_active_point>().drag;
                     var tool_type = collidingObj.GetComponent<tool_active_point>().toolType;
-                    // Only tool type 3 pulls a battery; any other tool costs one hp per release
-                    // while touching the slot.
+                    // Only tool type 3 pulls a battery; any other tool costs one hp each time it is
+                    // dropped on the slot.
                     if(tool_drag && tool_type == 3){
                         if(state == 1){
                             Instantiate(old_battery, new Vector3(transform.position.x,transform.position.y + 0.5f, -6), Quaternion.identity);
@@ -103,7 +103,7 @@ public class battery_slot : MonoBehaviour
                         }
                         setSprite();
                         processEvent();
-                    }else{
+                    }else if(tool_drag){
                         parent.GetComponent<game_manager>().hp -= 1;
                     }                
                 }

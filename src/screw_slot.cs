@@ -58,10 +58,10 @@ public class screw_slot : MonoBehaviour
                 }else{
                     parent.GetComponent<game_manager>().hp -= 1;
                 }
-            }else if(Input.GetMouseButtonUp(0) && collidingObj.name=="tool_active_point_collider" && state == 2){     // remove
+            }else if(Input.GetMouseButtonUp(0) && collidingObj.name=="tool_active_point_collider" && state == 2 && c2d.IsTouching(trigger)){     // remove
                 var tool_drag = collidingObj.GetComponent<tool_active_point>().drag;
                 var tool_type = collidingObj.GetComponent<tool_active_point>().toolType;
-                // Only tool type 1 removes a screw; a wrong tool or a plain release costs one hp.
+                // Only tool type 1 removes a screw; a wrong tool dropped on the slot costs one hp.
                 if(tool_drag && tool_type == 1){
                     state = 0;
                     setSprite();
@@ -70,7 +70,7 @@ public class screw_slot : MonoBehaviour
                     Instantiate(screw_prefab, new Vector3(transform.position.x,transform.position.y + 0.5f, -6), Quaternion.identity);
                     trigger = null;
                     processEvent();
-                }else{
+                }else if(tool_drag){
                     parent.GetComponent<game_manager>().hp -= 1;
                 }                
             }

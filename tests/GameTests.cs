@@ -29,7 +29,7 @@ public class GameTests
     static readonly string[] PullAgain = { "move 0 -1", "down", "move 3 -1", "move 0 -1", "up" };
     static readonly string[] NewBattery = Drag("4 -3", "0 0");
     static readonly string[] CloseCover = Drag("0 3.5", "0 0");
-    // The battery tool on a screw, then three more releases while its tip is still the slot's last trigger.
+    // The battery tool dropped on a screw, then picked up and dropped there three more times.
     static readonly string[] WrongMoves = Drag("6 0", "-1.5 0.5").Concat(new[] { "down", "up", "down", "up", "down", "up" }).ToArray();
 
     static void Play(params string[][] steps)
@@ -64,7 +64,10 @@ public class GameTests
     [Fact]
     public void Screwdriver_takes_the_screws_out_one_by_one()
     {
-        Play(Drag("4 0", "-1.5 0.5"));
+        // Passing over a screw and letting go elsewhere leaves it in.
+        Play(new[] { "move 4 0", "down", "move -1.5 0.5", "move 3 -3", "up" });
+        Assert.Equal(2, Get<screw_slot>("screw_1").state);
+        Play(Drag("3 -3", "-1.5 0.5"));
         Assert.Equal(0, Get<screw_slot>("screw_1").state);
         Assert.Equal("screw_socket_1", SpriteOf("screw_1"));
         Assert.Equal((-1.5f, 2f, -6f), PositionOf("screw(Clone)"));
@@ -99,7 +102,9 @@ public class GameTests
     [Fact]
     public void Battery_tool_pulls_the_battery_and_the_note_comes_only_the_first_time()
     {
-        Play(UnscrewBoth, LiftCover, PullBattery);
+        Play(UnscrewBoth, LiftCover, new[] { "move 6 0", "down", "move 0 -1", "move 3 -3", "up" });
+        Assert.Equal(1, Get<battery_slot>("battery_slot").state);
+        Play(Drag("3 -3", "0 -1"));
         Assert.Equal(0, Get<battery_slot>("battery_slot").state);
         Assert.Equal("battery_slot_1", SpriteOf("battery_slot"));
         Assert.NotNull(GameObject.Find("old_battery(Clone)"));
@@ -114,7 +119,7 @@ public class GameTests
     [Fact]
     public void Wrong_tool_on_the_battery_costs_hp_and_leaves_it()
     {
-        Play(UnscrewBoth, LiftCover, Drag("1.5 0.5", "0 -1"));
+        Play(UnscrewBoth, LiftCover, Drag("1.5 0.5", "0 -1"), new[] { "move 5 5", "down", "up" });
         Assert.Equal(3, Get<game_manager>("socket").hp);
         Assert.Equal(1, Get<battery_slot>("battery_slot").state);
         Assert.Null(GameObject.Find("old_battery(Clone)"));
@@ -175,6 +180,9 @@ public class GameTests
         Assert.Equal("4", SpriteOf("hp_bar"));
         Play(Drag("6 0", "-1.5 0.5"));
         Assert.Equal(2, Get<screw_slot>("screw_1").state);
+        Assert.Equal("3", SpriteOf("hp_bar"));
+        // A click elsewhere, with the tool lying on the slot, is no wrong move.
+        Play(new[] { "move 5 5", "down", "up", "move -1.5 0.5" });
         Assert.Equal("3", SpriteOf("hp_bar"));
         foreach (var left in new[] { "2", "1", "0" })
         {
