@@ -20,17 +20,17 @@ public class hp_bar : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        int t_state = parent.GetComponent<game_manager>().hp;
+        int hp = parent.GetComponent<game_manager>().hp;
         // Values outside 0 to 4, such as negative hp after extra hits, keep the last sprite shown.
-        if(t_state == 0){
+        if(hp == 0){
             GetComponent<SpriteRenderer>().sprite = s0;
-        }else if(t_state == 1){
+        }else if(hp == 1){
             GetComponent<SpriteRenderer>().sprite = s1;
-        }else if(t_state == 2){
+        }else if(hp == 2){
             GetComponent<SpriteRenderer>().sprite = s2;
-        }else if(t_state == 3){
+        }else if(hp == 3){
             GetComponent<SpriteRenderer>().sprite = s3;
-        }else if(t_state == 4){
+        }else if(hp == 4){
             GetComponent<SpriteRenderer>().sprite = s4;
         }
     }
