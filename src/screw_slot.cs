@@ -47,7 +47,7 @@ public class screw_slot : MonoBehaviour
                     }
                 }
             }
-            // State 1 is never set by the code shown, so this branch is reached only if state is
+            // State 1 is never set in this script, so this branch is reached only if state is
             // set from outside.
             if(Input.GetMouseButtonUp(0) && collidingObj.name=="tool_active_point_collider" && state == 1){     // unscrew
                 if(collidingObj.GetComponent<tool_active_point>().drag){
