@@ -7,7 +7,7 @@ using Xunit;
 // The engine's scene is global, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each job of the game, played on the example's scene as a player's mouse would.</summary>
+/// <summary>Each thing the player does in the game, played on the example's scene as a player's mouse would.</summary>
 public class GameTests
 {
     readonly StringWriter output = new StringWriter();
