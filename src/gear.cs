@@ -25,8 +25,8 @@ public class gear : MonoBehaviour
         }
         if(parent.GetComponent<object_1>().running){
             if(reverse){
-                // Takes away 1 degree from Vector3.forward and rotation, so a reverse gear turns 1.3
-                // degrees a frame, as far as the others, in the opposite direction.
+                // Subtracts both Vector3.forward and rotation, so a reverse gear turns the same 1.3
+                // degrees a frame as the others, the opposite way.
                 transform.eulerAngles += -Vector3.forward + new Vector3(0,0,-rotation);
             }else{
                 transform.eulerAngles += Vector3.forward + new Vector3(0,0,rotation);
